@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Drawing;
+
+using a;
+using F = Grasshopper.Kernel;
+using F2 = Rhino;
+using F3 = Grasshopper.Kernel.Geometry;
+
+namespace CanvasUtilities {
+    public class DelaunayMeshComponent : F.GH_Component {
+        private F2.Geometry.Plane plane = F2.Geometry.Plane.WorldZX;
+        private List<F3.Delaunay.Face> faces = new List<F3.Delaunay.Face>();
+
+        public DelaunayMeshComponent()
+          : base(ComponentStrings.kv(),
+            ComponentStrings.kv(),
+                 ComponentStrings.kw(),
+                 ComponentStrings.kx(),
+                 ComponentStrings.ky()) { }
+
+        protected override void RegisterInputParams(F.GH_Component.GH_InputParamManager pManager) {
+            pManager.AddGenericParameter(ComponentStrings.kz(), ComponentStrings.la(), ComponentStrings.lb(), F.GH_ParamAccess.item);
+            pManager.AddColourParameter(ComponentStrings.lc(), ComponentStrings.ld(), ComponentStrings.lc(), F.GH_ParamAccess.item);
+            pManager.AddPlaneParameter(ComponentStrings.le(), ComponentStrings.lf(), ComponentStrings.le(), F.GH_ParamAccess.item, plane);
+            pManager[1].Optional = true;
+        }
+
+        protected override void RegisterOutputParams(F.GH_Component.GH_OutputParamManager pManager) {
+            pManager.AddMeshParameter(ComponentStrings.lg(), ComponentStrings.lh(), ComponentStrings.lg(), F.GH_ParamAccess.item);
+        }
+
+        protected override void SolveInstance(F.IGH_DataAccess DA) {
+            var color = Color.OrangeRed;
+            var cloud = new F2.Geometry.PointCloud();
+            var mesh = new F2.Geometry.Mesh();
+
+            // The plane is reset on every solve so a plane read on an earlier run does not carry
+            // over.
+            plane = F2.Geometry.Plane.WorldZX;
+
+            if (!DA.GetData(0, ref cloud)) {
+                return;
+            }
+
+            var hasColor = DA.GetData(1, ref color);
+            DA.GetData(2, ref plane);
+
+            if (cloud.IsValid) {
+                // Works on a shallow copy so the input cloud is left where it is. The plane is
+                // mapped onto world XY so the 2D solver, which reads only X and Y, triangulates in
+                // the chosen plane.
+                var localCloud = (F2.Geometry.PointCloud)cloud.DuplicateShallow();
+                var toWorld = F2.Geometry.Transform.PlaneToPlane(plane, F2.Geometry.Plane.WorldXY);
+                localCloud.Transform(toWorld);
+
+                var nodes = new F3.Node2List(localCloud.GetPoints());
+                // A triangulation needs at least three points; with fewer the output is an empty
+                // mesh.
+                if (nodes.Count >= 3) {
+                    mesh = F3.Delaunay.Solver.Solve_Mesh(nodes, 0, ref faces);
+                    // The cloud's own colours are used only when no colour input was given.
+                    if (localCloud.ContainsColors && !hasColor) {
+                        mesh.VertexColors.SetColors(
+                          localCloud.GetColors());
+                    }
+                    else {
+                        mesh.VertexColors.SetColors(
+                          Enumerable.Repeat(0, localCloud.Count)
+                            .Select(
+                              index => color).ToArray());
+                    }
+
+                    for (int i = 0; i < mesh.Vertices.Count; i++) {
+                        // The solver builds vertices from 2D nodes with no height; putting each
+                        // cloud point back by index restores the out-of-plane coordinate. This
+                        // assumes vertex i came from point i.
+                        mesh.Vertices.SetVertex(i, localCloud.PointAt(i));
+                    }
+
+                    // Moving the mesh back from world XY to the chosen plane puts it where the
+                    // cloud was. If the transform cannot be inverted, the mesh stays in XY.
+                    if (toWorld.TryGetInverse(out var fromWorld)) {
+                        mesh.Transform(fromWorld);
+                    }
+                }
+            }
+
+            DA.SetData(0, mesh);
+        }
+
+        protected override Bitmap Icon {
+            get {
+                return ComponentIcons.au();
+            }
+        }
+
+        public override Guid ComponentGuid {
+            get {
+                return new(ComponentStrings.li());
+            }
+        }
+    }
+}

@@ -1,0 +1,422 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using a;
+using Grasshopper;
+using Grasshopper.GUI;
+using Grasshopper.GUI.Canvas;
+using Grasshopper.Kernel;
+using Rhino;
+using Rhino.Geometry;
+
+namespace CanvasUtilities
+{
+	public class PlaneSyncComponent : GH_Component
+	{
+		public PlaneSyncComponent() : base(ComponentStrings.os(), ComponentStrings.os(), ComponentStrings.ot(), ComponentStrings.kx(), ComponentStrings.lm())
+		{
+		}
+
+		protected override void RegisterInputParams(GH_InputParamManager o)
+		{
+			o.AddPlaneParameter(ComponentStrings.ln(), ComponentStrings.lo(), ComponentStrings.ou(), GH_ParamAccess.item, Plane.WorldZX);
+			o.AddBooleanParameter(ComponentStrings.ov(), ComponentStrings.ow(), ComponentStrings.ox(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.oy(), ComponentStrings.oz(), ComponentStrings.pa(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.lm(), ComponentStrings.pb(), ComponentStrings.pc(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.pd(), ComponentStrings.pe(), ComponentStrings.pf(), GH_ParamAccess.item, false);
+		}
+
+		protected override void RegisterOutputParams(GH_OutputParamManager o)
+		{
+			o.AddPlaneParameter(ComponentStrings.pg(), ComponentStrings.ph(), ComponentStrings.pi(), GH_ParamAccess.item);
+			o.AddPlaneParameter(ComponentStrings.pj(), ComponentStrings.ph(), ComponentStrings.pi(), GH_ParamAccess.item);
+		}
+
+		/// <summary>
+		/// Input 0 goes into whichever plane is currently the reference. The toggle is read after
+		/// it, so a change to input 1 only takes effect on the following solve.
+		/// </summary>
+		protected override void SolveInstance(IGH_DataAccess o)
+		{
+			if (swapPlanes)
+			{
+				o.GetData(0, ref secondPlane);
+			}
+			else
+			{
+				o.GetData(0, ref firstPlane);
+			}
+			o.GetData(1, ref swapPlanes);
+			o.GetData(2, ref moveCamera);
+			o.GetData(3, ref autoRefresh);
+			o.GetData(4, ref listen);
+			// The socket is opened or closed only when the toggle and the socket state disagree,
+			// so repeated solves with the same value leave it alone.
+			if (listen && null == udpClient)
+			{
+				StartListening();
+			}
+			else if (!listen && null != udpClient)
+			{
+				StopListening();
+			}
+			// This runs on every solve. With auto refresh on, it keeps rescheduling itself and
+			// acts as a polling loop.
+			ProcessLatestPacket();
+			o.SetData(0, firstPlane);
+			o.SetData(1, secondPlane);
+		}
+
+		/// <summary>
+		/// ReuseAddress and ExclusiveAddressUse have to be set before Bind. Setting them afterwards
+		/// does not affect the bind.
+		/// </summary>
+		private void StartListening()
+		{
+			IPAddress iPAddress;
+			if (IPAddress.TryParse(address, out iPAddress))
+			{
+				endPoint = new IPEndPoint(iPAddress, port);
+				udpClient = new UdpClient();
+				udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				udpClient.ExclusiveAddressUse = false;
+				udpClient.EnableBroadcast = true;
+				udpClient.Client.Bind(endPoint);
+				udpClient.DontFragment = true;
+				receiveCallback = new AsyncCallback(OnReceive);
+				// A single receive is armed here. OnReceive re-arms it after each datagram.
+				udpClient.BeginReceive(receiveCallback, receiveState);
+				// This starts the first solve so that the polling loop begins without waiting for
+				// an input change.
+				ScheduleRefresh();
+				base.Message = ComponentStrings.pk() + address;
+				return;
+			}
+			base.Message = ComponentStrings.pl();
+			AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, ComponentStrings.pm());
+		}
+
+		private void StopListening()
+		{
+			udpClient.Close();
+			udpClient.Dispose();
+			udpClient = null;
+			base.Message = ComponentStrings.pn() + address;
+		}
+
+		/// <summary>
+		/// This runs on a thread-pool thread. Only the newest datagram is kept, and older ones are
+		/// overwritten unread. Exceptions are swallowed, including those raised when the socket is
+		/// closed while a receive is pending. In that case no new receive is armed.
+		/// </summary>
+		private void OnReceive(IAsyncResult o)
+		{
+			if (udpClient != null)
+			{
+				try
+				{
+					lock (syncRoot)
+					{
+						// The lock guards the swap of lastPacket against the solve thread.
+						lastPacket = udpClient.EndReceive(o, ref endPoint);
+					}
+					udpClient.BeginReceive(receiveCallback, receiveState);
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		private void ProcessLatestPacket()
+		{
+			if (udpClient != null && lastPacket != null)
+			{
+				try
+				{
+					if (lastPacket != null)
+					{
+						ParsePacket(lastPacket);
+						if (autoRefresh)
+						{
+							ScheduleRefresh();
+						}
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		private void ParsePacket(byte[] o)
+		{
+			// Only 48-byte packets are used, which is six 8-byte doubles. Bytes 0, 8 and 16 hold
+			// the position, and bytes 24, 32 and 40 hold the angles in degrees. Any other length
+			// is ignored.
+			if (o != null && o.Length != 48)
+			{
+				return;
+			}
+			if (BitConverter.IsLittleEndian)
+			{
+				o.Reverse<byte>();
+			}
+			// The reference plane is always passed first, and the plane it writes is passed
+			// second.
+			if (swapPlanes)
+			{
+				ApplyPose(ref secondPlane, ref firstPlane, o, swapPlanes, moveCamera);
+				return;
+			}
+			ApplyPose(ref firstPlane, ref secondPlane, o, swapPlanes, moveCamera);
+		}
+
+		/// <summary>
+		/// The plane is rebuilt from WorldZX on every packet, so the pose is absolute and never
+		/// accumulates. referenceTransform maps WorldZX onto the reference, which makes the pose
+		/// relative to it.
+		/// </summary>
+		private void ApplyPose(ref Plane reference, ref Plane plane, byte[] array, bool flag, bool flag2)
+		{
+			plane = Plane.WorldZX;
+			referenceTransform = Transform.PlaneToPlane(plane, reference);
+			if (flag)
+			{
+				// The signs differ between the two branches. The angle at 24 and the X position
+				// are negated only when flag is false. Roll at 40 is used only when useRoll is
+				// set, and its sign is the opposite of yaw's sign.
+				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(array, 24) * degreesToRadians, useRoll ? (BitConverter.ToDouble(array, 40) * -degreesToRadians) : 0.0, BitConverter.ToDouble(array, 32) * degreesToRadians));
+				// Packet offset 8 becomes Z and offset 16 becomes negated Y. Each value is scaled
+				// to document units.
+				plane.Origin = new Point3d(BitConverter.ToDouble(array, 0) * SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 8) * SharedHelpers.GetUnitScale());
+			}
+			else
+			{
+				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(array, 24) * -degreesToRadians, useRoll ? (BitConverter.ToDouble(array, 40) * degreesToRadians) : 0.0, BitConverter.ToDouble(array, 32) * degreesToRadians));
+				plane.Origin = new Point3d(BitConverter.ToDouble(array, 0) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 8) * SharedHelpers.GetUnitScale());
+			}
+			plane.Transform(referenceTransform);
+			// Flip swaps X and Y and reverses the normal. The camera code below depends on this
+			// flipped normal.
+			plane.Flip();
+			if (flag2)
+			{
+				// The camera is placed at the plane origin and looks along the reversed normal. It
+				// is then rolled about the normal so that its X axis sits at a right angle (pi/2)
+				// to the plane's Y axis.
+				SharedHelpers.GetDocument().Views.ActiveView.ActiveViewport.SetCameraLocation(plane.Origin, true);
+				SharedHelpers.GetDocument().Views.ActiveView.ActiveViewport.SetCameraDirection(-plane.Normal, true);
+				SharedHelpers.GetDocument().Views.ActiveView.ActiveViewport.Rotate(Vector3d.VectorAngle(plane.YAxis, SharedHelpers.GetDocument().Views.ActiveView.ActiveViewport.CameraX) - halfPi, plane.Normal, SharedHelpers.GetDocument().Views.ActiveView.ActiveViewport.CameraLocation);
+			}
+		}
+
+		public override bool AppendMenuItems(ToolStripDropDown toolStripDropDown)
+		{
+			string text = address;
+			int num = port;
+			base.Menu_AppendRuntimeMessages(toolStripDropDown);
+			base.Menu_AppendPreviewItem(toolStripDropDown);
+			// AutoClose is turned off while the pointer is over the menu, so that typing in the
+			// text boxes does not dismiss it.
+			toolStripDropDown.MouseEnter += delegate(object obj, EventArgs args)
+			{
+				toolStripDropDown.AutoClose = false;
+			};
+			toolStripDropDown.MouseLeave += delegate(object obj, EventArgs args)
+			{
+				toolStripDropDown.AutoClose = true;
+			};
+			GH_DocumentObject.Menu_AppendCustomItem(toolStripDropDown, SharedHelpers.CreateLabel(ComponentStrings.po()));
+			ToolStripTextBox toolStripTextBox = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, text, null, delegate(GH_MenuTextBox t, string s)
+			{
+				IPAddress iPAddress;
+				if (IPAddress.TryParse(s, out iPAddress))
+				{
+					t.TextBoxItem.ForeColor = Color.Black;
+					address = t.Text;
+					return;
+				}
+				t.TextBoxItem.ForeColor = Color.Orange;
+			}, false);
+			toolStripTextBox.TextBoxTextAlign = HorizontalAlignment.Center;
+			// Address and port can be edited only while no socket is bound. A change takes effect
+			// the next time listening starts.
+			toolStripTextBox.Enabled = (udpClient == null || !udpClient.Client.IsBound);
+			toolStripTextBox.ToolTipText = ComponentStrings.pp();
+			toolStripTextBox.KeyDown += delegate(object obj, KeyEventArgs args)
+			{
+				if (args.KeyCode == Keys.Enter)
+				{
+					toolStripDropDown.Close();
+				}
+			};
+			ToolStripTextBox toolStripTextBox2 = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, num.ToString(), null, delegate(GH_MenuTextBox t, string s)
+			{
+				int num2;
+				// Any integer is accepted here, and the range is not checked.
+				if (int.TryParse(s, out num2))
+				{
+					t.TextBoxItem.ForeColor = Color.Black;
+					port = num2;
+					return;
+				}
+				t.TextBoxItem.ForeColor = Color.Orange;
+			}, false);
+			toolStripTextBox2.TextBoxTextAlign = HorizontalAlignment.Center;
+			toolStripTextBox2.Enabled = (udpClient == null || !udpClient.Client.IsBound);
+			toolStripTextBox2.ToolTipText = ComponentStrings.pq();
+			toolStripTextBox2.KeyDown += delegate(object obj, KeyEventArgs args)
+			{
+				if (args.KeyCode == Keys.Enter)
+				{
+					toolStripDropDown.Close();
+				}
+			};
+			return true;
+		}
+
+		public override void AddedToDocument(GH_Document doc)
+		{
+			SharedHelpers.SetDocument(RhinoDoc.ActiveDoc);
+			UpdatePreviewGeometry();
+			RhinoDoc.DocumentPropertiesChanged += OnDocumentPropertiesChanged;
+			RhinoDoc.EndOpenDocument += OnEndOpenDocument;
+		}
+
+		public override void RemovedFromDocument(GH_Document doc)
+		{
+			RhinoDoc.DocumentPropertiesChanged -= OnDocumentPropertiesChanged;
+			RhinoDoc.EndOpenDocument -= OnEndOpenDocument;
+			// The socket is closed so the port is freed when the component is deleted.
+			if (udpClient != null)
+			{
+				udpClient.Close();
+				udpClient.Dispose();
+			}
+		}
+
+		private void OnEndOpenDocument(object obj, DocumentOpenEventArgs args)
+		{
+			SharedHelpers.SetDocument(RhinoDoc.ActiveDoc);
+			UpdatePreviewGeometry();
+			ScheduleRefresh();
+		}
+
+		/// <summary>
+		/// A change to the unit system changes GetUnitScale, so the preview sizes are rebuilt.
+		/// </summary>
+		private void OnDocumentPropertiesChanged(object obj, DocumentEventArgs args)
+		{
+			SharedHelpers.SetDocument(RhinoDoc.ActiveDoc);
+			UpdatePreviewGeometry();
+			ScheduleRefresh();
+		}
+
+		public override bool IsPreviewCapable
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		private void UpdatePreviewGeometry()
+		{
+			// For example, in a document with a scale of 1, the box is 5 wide, 5 deep and 5 tall,
+			// rising from the plane, and each preview surface is 50 by 50.
+			Interval interval = new Interval(-2.5f * SharedHelpers.GetUnitScale(), 2.5f * SharedHelpers.GetUnitScale());
+			previewBox = new Box(firstPlane, interval, interval, new Interval(0f * SharedHelpers.GetUnitScale(), 5f * SharedHelpers.GetUnitScale()));
+			surfaceInterval = new Interval(-25f * SharedHelpers.GetUnitScale(), 25f * SharedHelpers.GetUnitScale());
+		}
+
+		public override void DrawViewportWires(IGH_PreviewArgs args)
+		{
+			previewBox.Plane = firstPlane;
+			args.Display.DrawBox(previewBox, boxColor);
+			args.Display.DrawSurface(new PlaneSurface(firstPlane, surfaceInterval, surfaceInterval), surfaceColor, 1);
+			args.Display.DrawDot(firstPlane.Origin, ComponentStrings.pr());
+			args.Display.DrawSurface(new PlaneSurface(secondPlane, surfaceInterval, surfaceInterval), surfaceColor, 1);
+			args.Display.DrawDot(secondPlane.Origin, ComponentStrings.ps());
+		}
+
+		/// <summary>
+		/// This delays the solve by 1 ms, then expires the component.
+		/// </summary>
+		private void ScheduleRefresh()
+		{
+			Instances.ActiveCanvas.Document.ScheduleSolution(1, OnScheduledSolution);
+		}
+
+		protected override Bitmap Icon
+		{
+			get
+			{
+				return ComponentIcons.aw();
+			}
+		}
+
+		public override Guid ComponentGuid
+		{
+			get
+			{
+				return new Guid(ComponentStrings.pt());
+			}
+		}
+
+		private void OnScheduledSolution(GH_Document doc)
+		{
+			ExpireSolution(false);
+		}
+
+		private readonly object syncRoot = new object();
+
+		private UdpClient udpClient;
+
+		private IPEndPoint endPoint;
+
+		private object receiveState;
+
+		private AsyncCallback receiveCallback;
+
+		private byte[] lastPacket;
+
+		private bool listen;
+
+		private bool autoRefresh;
+
+		private bool swapPlanes;
+
+		private bool moveCamera;
+
+		private Transform referenceTransform;
+
+		private Box previewBox;
+
+		private string address = ComponentStrings.oq();
+
+		private int port = 4242;
+
+		private bool useRoll = true;
+
+		private Plane secondPlane = Plane.WorldZX;
+
+		private Plane firstPlane = Plane.WorldZX;
+
+		/// <summary>
+		/// This is pi / 180.
+		/// </summary>
+		private double degreesToRadians = 0.017453292519943295;
+
+		private double halfPi = 1.5707963267948966;
+
+		private Color boxColor = Color.OrangeRed;
+
+		private Color surfaceColor = Color.White;
+
+		private Interval surfaceInterval = new Interval((double)(-1f * SharedHelpers.GetUnitScale()), (double)(1f * SharedHelpers.GetUnitScale()));
+	}
+}
