@@ -14,21 +14,21 @@ namespace CanvasUtilities {
         private List<F3.Delaunay.Face> faces = new List<F3.Delaunay.Face>();
 
         public DelaunayMeshComponent()
-          : base(ComponentStrings.kv(),
-            ComponentStrings.kv(),
-                 ComponentStrings.kw(),
-                 ComponentStrings.kx(),
-                 ComponentStrings.ky()) { }
+          : base(ComponentStrings.Get30(),
+            ComponentStrings.Get30(),
+                 ComponentStrings.Get31(),
+                 ComponentStrings.Get32(),
+                 ComponentStrings.Get33()) { }
 
         protected override void RegisterInputParams(F.GH_Component.GH_InputParamManager pManager) {
-            pManager.AddGenericParameter(ComponentStrings.kz(), ComponentStrings.la(), ComponentStrings.lb(), F.GH_ParamAccess.item);
-            pManager.AddColourParameter(ComponentStrings.lc(), ComponentStrings.ld(), ComponentStrings.lc(), F.GH_ParamAccess.item);
-            pManager.AddPlaneParameter(ComponentStrings.le(), ComponentStrings.lf(), ComponentStrings.le(), F.GH_ParamAccess.item, plane);
+            pManager.AddGenericParameter(ComponentStrings.Get34(), ComponentStrings.Get35(), ComponentStrings.Get36(), F.GH_ParamAccess.item);
+            pManager.AddColourParameter(ComponentStrings.Get37(), ComponentStrings.Get38(), ComponentStrings.Get37(), F.GH_ParamAccess.item);
+            pManager.AddPlaneParameter(ComponentStrings.Get39(), ComponentStrings.Get40(), ComponentStrings.Get39(), F.GH_ParamAccess.item, plane);
             pManager[1].Optional = true;
         }
 
         protected override void RegisterOutputParams(F.GH_Component.GH_OutputParamManager pManager) {
-            pManager.AddMeshParameter(ComponentStrings.lg(), ComponentStrings.lh(), ComponentStrings.lg(), F.GH_ParamAccess.item);
+            pManager.AddMeshParameter(ComponentStrings.Get41(), ComponentStrings.Get42(), ComponentStrings.Get41(), F.GH_ParamAccess.item);
         }
 
         protected override void SolveInstance(F.IGH_DataAccess DA) {
@@ -98,7 +98,7 @@ namespace CanvasUtilities {
 
         public override Guid ComponentGuid {
             get {
-                return new(ComponentStrings.li());
+                return new(ComponentStrings.Get43());
             }
         }
     }

@@ -16,23 +16,23 @@ namespace CanvasUtilities
 {
 	public class PlaneSyncComponent : GH_Component
 	{
-		public PlaneSyncComponent() : base(ComponentStrings.os(), ComponentStrings.os(), ComponentStrings.ot(), ComponentStrings.kx(), ComponentStrings.lm())
+		public PlaneSyncComponent() : base(ComponentStrings.Get129(), ComponentStrings.Get129(), ComponentStrings.Get130(), ComponentStrings.Get32(), ComponentStrings.Get47())
 		{
 		}
 
 		protected override void RegisterInputParams(GH_InputParamManager o)
 		{
-			o.AddPlaneParameter(ComponentStrings.ln(), ComponentStrings.lo(), ComponentStrings.ou(), GH_ParamAccess.item, Plane.WorldZX);
-			o.AddBooleanParameter(ComponentStrings.ov(), ComponentStrings.ow(), ComponentStrings.ox(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.oy(), ComponentStrings.oz(), ComponentStrings.pa(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.lm(), ComponentStrings.pb(), ComponentStrings.pc(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.pd(), ComponentStrings.pe(), ComponentStrings.pf(), GH_ParamAccess.item, false);
+			o.AddPlaneParameter(ComponentStrings.Get48(), ComponentStrings.Get49(), ComponentStrings.Get131(), GH_ParamAccess.item, Plane.WorldZX);
+			o.AddBooleanParameter(ComponentStrings.Get132(), ComponentStrings.Get133(), ComponentStrings.Get134(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.Get135(), ComponentStrings.Get136(), ComponentStrings.Get137(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.Get47(), ComponentStrings.Get138(), ComponentStrings.Get139(), GH_ParamAccess.item, false);
+			o.AddBooleanParameter(ComponentStrings.Get140(), ComponentStrings.Get141(), ComponentStrings.Get142(), GH_ParamAccess.item, false);
 		}
 
 		protected override void RegisterOutputParams(GH_OutputParamManager o)
 		{
-			o.AddPlaneParameter(ComponentStrings.pg(), ComponentStrings.ph(), ComponentStrings.pi(), GH_ParamAccess.item);
-			o.AddPlaneParameter(ComponentStrings.pj(), ComponentStrings.ph(), ComponentStrings.pi(), GH_ParamAccess.item);
+			o.AddPlaneParameter(ComponentStrings.Get143(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
+			o.AddPlaneParameter(ComponentStrings.Get146(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
 		}
 
 		/// <summary>
@@ -92,11 +92,11 @@ namespace CanvasUtilities
 				// This starts the first solve so that the polling loop begins without waiting for
 				// an input change.
 				ScheduleRefresh();
-				base.Message = ComponentStrings.pk() + address;
+				base.Message = ComponentStrings.Get147() + address;
 				return;
 			}
-			base.Message = ComponentStrings.pl();
-			AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, ComponentStrings.pm());
+			base.Message = ComponentStrings.Get148();
+			AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, ComponentStrings.Get149());
 		}
 
 		private void StopListening()
@@ -104,7 +104,7 @@ namespace CanvasUtilities
 			udpClient.Close();
 			udpClient.Dispose();
 			udpClient = null;
-			base.Message = ComponentStrings.pn() + address;
+			base.Message = ComponentStrings.Get150() + address;
 		}
 
 		/// <summary>
@@ -230,7 +230,7 @@ namespace CanvasUtilities
 			{
 				toolStripDropDown.AutoClose = true;
 			};
-			GH_DocumentObject.Menu_AppendCustomItem(toolStripDropDown, SharedHelpers.CreateLabel(ComponentStrings.po()));
+			GH_DocumentObject.Menu_AppendCustomItem(toolStripDropDown, SharedHelpers.CreateLabel(ComponentStrings.Get151()));
 			ToolStripTextBox toolStripTextBox = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, text, null, delegate(GH_MenuTextBox t, string s)
 			{
 				IPAddress iPAddress;
@@ -246,7 +246,7 @@ namespace CanvasUtilities
 			// Address and port can be edited only while no socket is bound. A change takes effect
 			// the next time listening starts.
 			toolStripTextBox.Enabled = (udpClient == null || !udpClient.Client.IsBound);
-			toolStripTextBox.ToolTipText = ComponentStrings.pp();
+			toolStripTextBox.ToolTipText = ComponentStrings.Get152();
 			toolStripTextBox.KeyDown += delegate(object obj, KeyEventArgs args)
 			{
 				if (args.KeyCode == Keys.Enter)
@@ -268,7 +268,7 @@ namespace CanvasUtilities
 			}, false);
 			toolStripTextBox2.TextBoxTextAlign = HorizontalAlignment.Center;
 			toolStripTextBox2.Enabled = (udpClient == null || !udpClient.Client.IsBound);
-			toolStripTextBox2.ToolTipText = ComponentStrings.pq();
+			toolStripTextBox2.ToolTipText = ComponentStrings.Get153();
 			toolStripTextBox2.KeyDown += delegate(object obj, KeyEventArgs args)
 			{
 				if (args.KeyCode == Keys.Enter)
@@ -338,9 +338,9 @@ namespace CanvasUtilities
 			previewBox.Plane = firstPlane;
 			args.Display.DrawBox(previewBox, boxColor);
 			args.Display.DrawSurface(new PlaneSurface(firstPlane, surfaceInterval, surfaceInterval), surfaceColor, 1);
-			args.Display.DrawDot(firstPlane.Origin, ComponentStrings.pr());
+			args.Display.DrawDot(firstPlane.Origin, ComponentStrings.Get154());
 			args.Display.DrawSurface(new PlaneSurface(secondPlane, surfaceInterval, surfaceInterval), surfaceColor, 1);
-			args.Display.DrawDot(secondPlane.Origin, ComponentStrings.ps());
+			args.Display.DrawDot(secondPlane.Origin, ComponentStrings.Get155());
 		}
 
 		/// <summary>
@@ -363,7 +363,7 @@ namespace CanvasUtilities
 		{
 			get
 			{
-				return new Guid(ComponentStrings.pt());
+				return new Guid(ComponentStrings.Get156());
 			}
 		}
 
@@ -396,7 +396,7 @@ namespace CanvasUtilities
 
 		private Box previewBox;
 
-		private string address = ComponentStrings.oq();
+		private string address = ComponentStrings.Get128();
 
 		private int port = 4242;
 

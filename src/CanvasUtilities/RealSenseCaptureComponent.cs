@@ -8,6 +8,7 @@ using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Intel.RealSense;
+using a;
 using Rhino;
 using Rhino.Geometry;
 using System;
@@ -36,14 +37,14 @@ namespace CanvasUtilities
         /// </summary>
         private static List<string> _spatialFilterInterpolationOptions = new()
         {
-            ComponentStrings.SpatialFilterInterpolationOptions1(),
-            ComponentStrings.SpatialFilterInterpolationOptions2(),
-            ComponentStrings.SpatialFilterInterpolationOptions3(),
-            ComponentStrings.SpatialFilterInterpolationOptions4(),
-            ComponentStrings.SpatialFilterInterpolationOptions5(),
-            ComponentStrings.SpatialFilterInterpolationOptions6(),
-            ComponentStrings.SpatialFilterInterpolationOptions7(),
-            ComponentStrings.SpatialFilterInterpolationOptions8()
+            ComponentStrings.Get108(),
+            ComponentStrings.Get109(),
+            ComponentStrings.Get110(),
+            ComponentStrings.Get111(),
+            ComponentStrings.Get112(),
+            ComponentStrings.Get113(),
+            ComponentStrings.Get114(),
+            ComponentStrings.Get115()
         };
 
         /// <summary>
@@ -51,15 +52,15 @@ namespace CanvasUtilities
         /// </summary>
         private static List<string> _temporalFilterWeightingOptions = new()
         {
-            ComponentStrings.TemporalFilterWeightingOptions1(),
-            ComponentStrings.TemporalFilterWeightingOptions2(),
-            ComponentStrings.TemporalFilterWeightingOptions3(),
-            ComponentStrings.TemporalFilterWeightingOptions4(),
-            ComponentStrings.TemporalFilterWeightingOptions5(),
-            ComponentStrings.TemporalFilterWeightingOptions6(),
-            ComponentStrings.TemporalFilterWeightingOptions7(),
-            ComponentStrings.TemporalFilterWeightingOptions8(),
-            ComponentStrings.TemporalFilterWeightingOptions9()
+            ComponentStrings.Get116(),
+            ComponentStrings.Get117(),
+            ComponentStrings.Get118(),
+            ComponentStrings.Get119(),
+            ComponentStrings.Get120(),
+            ComponentStrings.Get121(),
+            ComponentStrings.Get122(),
+            ComponentStrings.Get123(),
+            ComponentStrings.Get124()
         };
 
         /// <summary>
@@ -67,9 +68,9 @@ namespace CanvasUtilities
         /// </summary>
         private static List<string> _holeFillingFilterOptions = new()
         {
-            ComponentStrings.HoleFillingOptions1(),
-            ComponentStrings.HoleFillingOptions2(),
-            ComponentStrings.HoleFillingOptions3()
+            ComponentStrings.Get125(),
+            ComponentStrings.Get126(),
+            ComponentStrings.Get127()
         };
 
         #endregion
@@ -296,7 +297,7 @@ namespace CanvasUtilities
         /// <summary>
         /// Name of the selected device shown in the preview.
         /// </summary>
-        private string _deviceName = ComponentStrings.DefaultDeviceName();
+        private string _deviceName = ComponentStrings.Get44();
 
         /// <summary>
         /// Box for enclosing preview.
@@ -346,11 +347,11 @@ namespace CanvasUtilities
         /// Initializes a new instance of the component.
         /// </summary>
         public RealSenseCaptureComponent() : base(
-            ComponentStrings.ComponentNickName(),
-            ComponentStrings.ComponentNickName(),
-            ComponentStrings.ComponentDescription(),
-            ComponentStrings.ComponentCategory(),
-            ComponentStrings.ComponentSubCategory())
+            ComponentStrings.Get45(),
+            ComponentStrings.Get45(),
+            ComponentStrings.Get46(),
+            ComponentStrings.Get32(),
+            ComponentStrings.Get47())
         {
             // The unit scale is read from the active model so that distances and points match its
             // units.
@@ -363,17 +364,17 @@ namespace CanvasUtilities
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddPlaneParameter(ComponentStrings.PreviewPlaneName(), ComponentStrings.PreviewPlaneNickName(), ComponentStrings.PreviewPlaneName(), GH_ParamAccess.item, _previewPlane); //0
-            pManager.AddBoxParameter(ComponentStrings.ClippingBoxName(), ComponentStrings.ClippingBoxNickName(), ComponentStrings.ClippingBoxDescription(), GH_ParamAccess.item); //1
+            pManager.AddPlaneParameter(ComponentStrings.Get48(), ComponentStrings.Get49(), ComponentStrings.Get48(), GH_ParamAccess.item, _previewPlane); //0
+            pManager.AddBoxParameter(ComponentStrings.Get50(), ComponentStrings.Get51(), ComponentStrings.Get52(), GH_ParamAccess.item); //1
             // The default capture range is 0.2 m to 2 m, converted to model units.
-            pManager.AddNumberParameter(ComponentStrings.MinimumCaptureDistanceName(), ComponentStrings.MinimumCaptureDistanceNickName(), ComponentStrings.MinimumCaptureDistanceDescription(), GH_ParamAccess.item, 0.2f * SharedHelpers.GetUnitScale()); //2
-            pManager.AddNumberParameter(ComponentStrings.MaximumCaptureDistanceName(), ComponentStrings.MaximumCaptureDistanceNickName(), ComponentStrings.MaximumCaptureDistanceDescription(), GH_ParamAccess.item, 2.0f * SharedHelpers.GetUnitScale()); //3
-            pManager.AddNumberParameter(ComponentStrings.SpatialMagnitudeName(), ComponentStrings.SpatialMagnitudeNickName(), ComponentStrings.SpatialMagnitudeDescription(), GH_ParamAccess.item, 0.5); //4
-            pManager.AddNumberParameter(ComponentStrings.SpatialThresholdName(), ComponentStrings.SpatialThresholdNickName(), ComponentStrings.SpatialThresholdDescription(), GH_ParamAccess.item, 20); //5
-            pManager.AddNumberParameter(ComponentStrings.TemporalSmoothingAlphaValueName(), ComponentStrings.TemporalSmoothingAlphaValueNickName(), ComponentStrings.TemporalSmoothingAlphaValueDescription(), GH_ParamAccess.item, 0.4f); //6
-            pManager.AddNumberParameter(ComponentStrings.TemporalSmoothingDeltaValueName(), ComponentStrings.TemporalSmoothingDeltaValueNickName(), ComponentStrings.TemporalSmoothingDeltaValueDescription(), GH_ParamAccess.item, 20.0f); //7
-            pManager.AddBooleanParameter(ComponentStrings.ComponentSubCategory(), ComponentStrings.LiveUpdateNickName(), ComponentStrings.LiveUpdateDescription(), GH_ParamAccess.item, false); //8
-            pManager.AddBooleanParameter(ComponentStrings.CaptureActiveName(), ComponentStrings.CaptureActiveNickName(), ComponentStrings.CaptureActiveDescription(), GH_ParamAccess.item, false); //9
+            pManager.AddNumberParameter(ComponentStrings.Get53(), ComponentStrings.Get54(), ComponentStrings.Get55(), GH_ParamAccess.item, 0.2f * SharedHelpers.GetUnitScale()); //2
+            pManager.AddNumberParameter(ComponentStrings.Get56(), ComponentStrings.Get57(), ComponentStrings.Get58(), GH_ParamAccess.item, 2.0f * SharedHelpers.GetUnitScale()); //3
+            pManager.AddNumberParameter(ComponentStrings.Get59(), ComponentStrings.Get60(), ComponentStrings.Get61(), GH_ParamAccess.item, 0.5); //4
+            pManager.AddNumberParameter(ComponentStrings.Get62(), ComponentStrings.Get63(), ComponentStrings.Get64(), GH_ParamAccess.item, 20); //5
+            pManager.AddNumberParameter(ComponentStrings.Get65(), ComponentStrings.Get66(), ComponentStrings.Get67(), GH_ParamAccess.item, 0.4f); //6
+            pManager.AddNumberParameter(ComponentStrings.Get68(), ComponentStrings.Get69(), ComponentStrings.Get70(), GH_ParamAccess.item, 20.0f); //7
+            pManager.AddBooleanParameter(ComponentStrings.Get47(), ComponentStrings.Get38(), ComponentStrings.Get71(), GH_ParamAccess.item, false); //8
+            pManager.AddBooleanParameter(ComponentStrings.Get72(), ComponentStrings.Get73(), ComponentStrings.Get74(), GH_ParamAccess.item, false); //9
             // Only the clipping box and live update may be left unconnected.
             pManager[1].Optional = true;
             pManager[8].Optional = true;
@@ -381,8 +382,8 @@ namespace CanvasUtilities
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(ComponentStrings.CaptureOutputName(), ComponentStrings.CaptureOutputNickName(), ComponentStrings.CaptureOutputName(), GH_ParamAccess.item); //0
-            pManager.AddPlaneParameter(ComponentStrings.PreviewPlaneName(), ComponentStrings.PreviewPlaneNickName(), ComponentStrings.PreviewPlaneName(), GH_ParamAccess.item); //1
+            pManager.AddGenericParameter(ComponentStrings.Get34(), ComponentStrings.Get35(), ComponentStrings.Get34(), GH_ParamAccess.item); //0
+            pManager.AddPlaneParameter(ComponentStrings.Get48(), ComponentStrings.Get49(), ComponentStrings.Get48(), GH_ParamAccess.item); //1
         }
 
         #endregion
@@ -512,7 +513,7 @@ namespace CanvasUtilities
             // stay unchanged.
             if (_devices.Length == 0)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, ComponentStrings.ErrorMessageNoCamera());
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, ComponentStrings.Get75());
                 return;
             }
 
@@ -771,9 +772,9 @@ namespace CanvasUtilities
         {
             if (_selectedDevice == null)
             {
-                var nodevice = Menu_AppendItem(menu, ComponentStrings.ContextMenuDetectDevices());
+                var nodevice = Menu_AppendItem(menu, ComponentStrings.Get76());
                 nodevice.Image = ComponentIcons.RestartIcon();
-                nodevice.ToolTipText = ComponentStrings.ContextMenuDetectDevices();
+                nodevice.ToolTipText = ComponentStrings.Get76();
                 nodevice.Click += Dev_Reset;
 
             }
@@ -785,16 +786,16 @@ namespace CanvasUtilities
 
                 Menu_AppendSeparator(menu);
 
-                var deviceList = Menu_AppendItem(menu, ComponentStrings.ContextMenuAvailableDevices());
+                var deviceList = Menu_AppendItem(menu, ComponentStrings.Get77());
                 // Device and resolution choices are only read when the pipeline starts, so they
                 // are disabled while capture runs.
                 deviceList.Enabled = !_setCaptureActive;
                 deviceList.Image = ComponentIcons.RestartIcon();
-                deviceList.ToolTipText = ComponentStrings.ContextMenuReloadDevices();
+                deviceList.ToolTipText = ComponentStrings.Get78();
 
                 for (int i = 0; i < _devices.Length; i++)
                 {
-                    var device = new ToolStripMenuItem($"{_devices[i].Info.GetInfo(CameraInfo.Name)}{ComponentStrings.DeviceInfoSeparator1()}{_devices[i].Info.GetInfo(CameraInfo.FirmwareVersion)}{ComponentStrings.DeviceInfoSeparator2()}{_devices[i].Info.GetInfo(CameraInfo.SerialNumber)}{ComponentStrings.DeviceInfoSeparator3()}{_devices[i].Info.GetInfo(CameraInfo.UsbTypeDescriptor)}")
+                    var device = new ToolStripMenuItem($"{_devices[i].Info.GetInfo(CameraInfo.Name)}{ComponentStrings.Get79()}{_devices[i].Info.GetInfo(CameraInfo.FirmwareVersion)}{ComponentStrings.Get80()}{_devices[i].Info.GetInfo(CameraInfo.SerialNumber)}{ComponentStrings.Get81()}{_devices[i].Info.GetInfo(CameraInfo.UsbTypeDescriptor)}")
                     {
                         CheckOnClick = true,
                         Checked = i == _deviceIndex,
@@ -806,14 +807,14 @@ namespace CanvasUtilities
 
                 Menu_AppendSeparator(menu);
 
-                var depthProfileList = Menu_AppendItem(menu, ComponentStrings.ContextMenuDepthResolutions());
+                var depthProfileList = Menu_AppendItem(menu, ComponentStrings.Get82());
                 depthProfileList.Enabled = !_setCaptureActive;
                 depthProfileList.Image = ComponentIcons.ResolutionIcon();
-                depthProfileList.ToolTipText = ComponentStrings.ContextMenuDepthResolutionsTooltip();
+                depthProfileList.ToolTipText = ComponentStrings.Get83();
 
                 for (int i = 0; i < _depthProfiles.Length; i++)
                 {
-                    var depthProfile = new ToolStripMenuItem($"{_depthProfiles[i].Framerate}{ComponentStrings.ProfileFramerateSeparator()}{_depthProfiles[i].Width}{ComponentStrings.ProfileResolutionSeparator()}{_depthProfiles[i].Height}")
+                    var depthProfile = new ToolStripMenuItem($"{_depthProfiles[i].Framerate}{ComponentStrings.Get84()}{_depthProfiles[i].Width}{ComponentStrings.Get85()}{_depthProfiles[i].Height}")
                     {
                         CheckOnClick = true,
                         Checked = i == _depthProfileIndex,
@@ -823,14 +824,14 @@ namespace CanvasUtilities
                     depthProfileList.DropDownItems.Add(depthProfile);
                 }
 
-                var colorProfileList = Menu_AppendItem(menu, ComponentStrings.ContextMenuColorResolutions());
+                var colorProfileList = Menu_AppendItem(menu, ComponentStrings.Get86());
                 colorProfileList.Enabled = !_setCaptureActive;
                 colorProfileList.Image = ComponentIcons.ResolutionIcon();
-                colorProfileList.ToolTipText = ComponentStrings.ContextMenuColorResolutionsTooltip();
+                colorProfileList.ToolTipText = ComponentStrings.Get87();
 
                 for (int i = 0; i < _colorProfiles.Length; i++)
                 {
-                    var colorProfile = new ToolStripMenuItem($"{_colorProfiles[i].Framerate}{ComponentStrings.ProfileFramerateSeparator()}{_colorProfiles[i].Width}{ComponentStrings.ProfileResolutionSeparator()}{_colorProfiles[i].Height}")
+                    var colorProfile = new ToolStripMenuItem($"{_colorProfiles[i].Framerate}{ComponentStrings.Get84()}{_colorProfiles[i].Width}{ComponentStrings.Get85()}{_colorProfiles[i].Height}")
                     {
                         CheckOnClick = true,
                         Checked = i == _colorProfileIndex,
@@ -844,9 +845,9 @@ namespace CanvasUtilities
 
                 // The decimation items reuse the spatial option strings as labels and names; the
                 // chosen index is later turned into a magnitude by adding one.
-                var decimationMag = Menu_AppendItem(menu, ComponentStrings.ContextMenuDecimationMagnitudeValue());
+                var decimationMag = Menu_AppendItem(menu, ComponentStrings.Get88());
                 decimationMag.Image = ComponentIcons.DecimationIcon();
-                decimationMag.ToolTipText = ComponentStrings.ContextMenuDecimationMagnitudeValueTooltip();
+                decimationMag.ToolTipText = ComponentStrings.Get89();
 
                 for (int i = 0; i < _spatialFilterInterpolationOptions.Count; i++)
                 {
@@ -862,22 +863,22 @@ namespace CanvasUtilities
 
                 Menu_AppendSeparator(menu);
 
-                var spatialDropdownSetting = Menu_AppendItem(menu, ComponentStrings.ContextMenuSpatialFilterControl());
-                spatialDropdownSetting.ToolTipText = ComponentStrings.ContextMenuSpatialFilterControlTooltip();
+                var spatialDropdownSetting = Menu_AppendItem(menu, ComponentStrings.Get90());
+                spatialDropdownSetting.ToolTipText = ComponentStrings.Get91();
                 spatialDropdownSetting.CheckOnClick = true;
                 spatialDropdownSetting.Image = ComponentIcons.SpatialFilterIcon();
                 spatialDropdownSetting.Checked = _filterSpatialActive;
                 spatialDropdownSetting.CheckedChanged += (sender, e) => { _filterSpatialActive = spatialDropdownSetting.Checked; };
 
-                var spatialMagnitude = Menu_AppendItem(menu, ComponentStrings.ContextMenuSpatialFilterMagnitude());
+                var spatialMagnitude = Menu_AppendItem(menu, ComponentStrings.Get92());
                 spatialMagnitude.Image = ComponentIcons.SpatialMagnitudeIcon();
-                spatialMagnitude.ToolTipText = ComponentStrings.ContextMenuSpatialFilterMagnitudeTooltip();
+                spatialMagnitude.ToolTipText = ComponentStrings.Get93();
 
                 // Only magnitudes 1 to 5 are offered, and each item's name is the option string at
                 // that position so that IndexOf returns i.
                 for (int i = 1; i < 6; i++)
                 {
-                    var magnitudeItem = new ToolStripMenuItem(ComponentStrings.ContextMenuSpatialFilterMagnitudeName() + i.ToString())
+                    var magnitudeItem = new ToolStripMenuItem(ComponentStrings.Get94() + i.ToString())
                     {
                         CheckOnClick = true,
                         Checked = i == _spatialInterpolationIndex,
@@ -889,16 +890,16 @@ namespace CanvasUtilities
 
                 Menu_AppendSeparator(menu);
 
-                var temporalDropdownSetting = Menu_AppendItem(menu, ComponentStrings.ContextMenuTemporalFilterControl());
-                temporalDropdownSetting.ToolTipText = ComponentStrings.ContextMenuTemporalFilterControlTooltip();
+                var temporalDropdownSetting = Menu_AppendItem(menu, ComponentStrings.Get95());
+                temporalDropdownSetting.ToolTipText = ComponentStrings.Get96();
                 temporalDropdownSetting.CheckOnClick = true;
                 temporalDropdownSetting.Image = ComponentIcons.TemporalFilterIcon();
                 temporalDropdownSetting.Checked = _filterTemporalActive;
                 temporalDropdownSetting.CheckedChanged += (sender, e) => { _filterTemporalActive = temporalDropdownSetting.Checked; };
 
-                var temporalWeighting = Menu_AppendItem(menu, ComponentStrings.ContextMenuTemporalFilterWeighting());
+                var temporalWeighting = Menu_AppendItem(menu, ComponentStrings.Get97());
                 temporalWeighting.Image = ComponentIcons.TemporalWeightingIcon();
-                temporalWeighting.ToolTipText = ComponentStrings.ContextMenuTemporalFilterWeightingTooltip();
+                temporalWeighting.ToolTipText = ComponentStrings.Get98();
 
                 for (int i = 0; i < _temporalFilterWeightingOptions.Count; i++)
                 {
@@ -914,16 +915,16 @@ namespace CanvasUtilities
 
                 Menu_AppendSeparator(menu);
 
-                var holeFillingDropdownSetting = Menu_AppendItem(menu, ComponentStrings.ContextMenuHoleFillingFilterControl());
-                holeFillingDropdownSetting.ToolTipText = ComponentStrings.ContextMenuHoleFillingFilterControlTooltip();
+                var holeFillingDropdownSetting = Menu_AppendItem(menu, ComponentStrings.Get99());
+                holeFillingDropdownSetting.ToolTipText = ComponentStrings.Get100();
                 holeFillingDropdownSetting.CheckOnClick = true;
                 holeFillingDropdownSetting.Image = ComponentIcons.HoleFillIcon();
                 holeFillingDropdownSetting.Checked = _filterHoleFillingActive;
                 holeFillingDropdownSetting.CheckedChanged += (sender, e) => { _filterHoleFillingActive = holeFillingDropdownSetting.Checked; };
 
-                var holeFillingDropdown = Menu_AppendItem(menu, ComponentStrings.ContextMenuHoleFillingFilterOptions());
+                var holeFillingDropdown = Menu_AppendItem(menu, ComponentStrings.Get101());
                 holeFillingDropdown.Image = ComponentIcons.HoleFillingOptionsIcon();
-                holeFillingDropdown.ToolTipText = ComponentStrings.ContextMenuHoleFillingFilterOptionsTooltip();
+                holeFillingDropdown.ToolTipText = ComponentStrings.Get102();
 
                 for (int i = 0; i < _holeFillingFilterOptions.Count; i++)
                 {
@@ -941,8 +942,8 @@ namespace CanvasUtilities
 
                 ToolStripMenuItem? discardNoColor = null;
 
-                var colorCameraSetting = Menu_AppendItem(menu, ComponentStrings.ContextMenuColorCameraControl());
-                colorCameraSetting.ToolTipText = ComponentStrings.ContextMenuColorCameraControl();
+                var colorCameraSetting = Menu_AppendItem(menu, ComponentStrings.Get103());
+                colorCameraSetting.ToolTipText = ComponentStrings.Get103();
                 colorCameraSetting.CheckOnClick = true;
                 colorCameraSetting.Image = ComponentIcons.ColorCameraIcon();
                 colorCameraSetting.Checked = _filterCaptureColors;
@@ -954,8 +955,8 @@ namespace CanvasUtilities
                     discardNoColor!.Enabled = colorCameraSetting.Checked;
                 };
 
-                discardNoColor = Menu_AppendItem(menu, ComponentStrings.ContextMenuDiscardTexturelessPoints());
-                discardNoColor.ToolTipText = ComponentStrings.ContextMenuDiscardTexturelessPoints();
+                discardNoColor = Menu_AppendItem(menu, ComponentStrings.Get104());
+                discardNoColor.ToolTipText = ComponentStrings.Get104();
                 discardNoColor.CheckOnClick = true;
                 discardNoColor.Image = ComponentIcons.FilterTextureIcon();
                 discardNoColor.Checked = _filterDiscardTexturelessPoints;
@@ -1133,10 +1134,10 @@ namespace CanvasUtilities
             // the difference; for example, min 0.2 and max 2 give a second move of 1.8.
             _minimumCaptureSurface.Translate(_previewPlane.Normal * _minimumCaptureDistance);
             args.Display.DrawSurface(_minimumCaptureSurface, _captureSurfaceColor, 1);
-            args.Display.DrawDot(_minimumCaptureSurface.PointAt(0, 0), ComponentStrings.CaptureDistanceMinimum());
+            args.Display.DrawDot(_minimumCaptureSurface.PointAt(0, 0), ComponentStrings.Get105());
             _minimumCaptureSurface.Translate(_previewPlane.Normal * (_maximumCaptureDistance - _minimumCaptureDistance));
             args.Display.DrawSurface(_minimumCaptureSurface, _captureSurfaceColor, 1);
-            args.Display.DrawDot(_minimumCaptureSurface.PointAt(0, 0), ComponentStrings.CaptureDistanceMaximum());
+            args.Display.DrawDot(_minimumCaptureSurface.PointAt(0, 0), ComponentStrings.Get106());
         }
 
         /// <summary>
@@ -1168,7 +1169,7 @@ namespace CanvasUtilities
         /// <summary>
         /// Gets the unique ID for this component.Do not change this ID after release.
         /// </summary>
-        public override Guid ComponentGuid => new(ComponentStrings.ComponentGuid());
+        public override Guid ComponentGuid => new(ComponentStrings.Get107());
 
         #endregion
     }

@@ -26,7 +26,7 @@ namespace CanvasUtilities;
 public class SharedHelpers
 {
     /// <summary> String format used for readable date-time values. </summary>
-    public static readonly string TimeFormat = ComponentStrings.ku();
+    public static readonly string TimeFormat = ComponentStrings.Get29();
 
     /// <summary> Start of the unix time count. </summary>
     private static readonly DateTime UnixEpoch = new(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
@@ -138,7 +138,7 @@ public class SharedHelpers
     {
         Label result = new()
         { 
-            Text = ComponentStrings.km() + value + ComponentStrings.kn(),
+            Text = ComponentStrings.Get21() + value + ComponentStrings.Get22(),
             Font = LabelFont,
             ForeColor = Color.DarkSlateGray,
             BackColor = Color.Transparent,
@@ -192,7 +192,7 @@ public class SharedHelpers
     {
         // The 16 Guid bytes encode to a 24-character Base64 string before the pattern replacement
         // is applied.
-        return Regex.Replace(Convert.ToBase64String(Guid.NewGuid().ToByteArray()), ComponentStrings.ko(), ComponentStrings.kp());
+        return Regex.Replace(Convert.ToBase64String(Guid.NewGuid().ToByteArray()), ComponentStrings.Get23(), ComponentStrings.Get24());
     }
 
     /// <summary> Extra array overload ensuring new data is marked and placed at position zero throwing away the oldest data copying the original data down one index position </summary>
@@ -206,7 +206,7 @@ public class SharedHelpers
         // overwritten.
         Array.Copy(arrayData, 0, arrayData, 1, arrayData.Length - 1);
         // The newest entry always lands at index 0 with the local time stamp.
-        arrayData[0] = DateTime.Now.ToString(ComponentStrings.kq()) + ComponentStrings.kr() + data;
+        arrayData[0] = DateTime.Now.ToString(ComponentStrings.Get25()) + ComponentStrings.Get26() + data;
     }
 
     /// <summary> Basic overload to support logging in a standard fashion </summary>
@@ -215,7 +215,7 @@ public class SharedHelpers
     public static void StampMessage(ref string strData, string strTemp)
     {
         // Replaces the whole target string rather than appending to it.
-        strData = DateTime.Now.ToString(ComponentStrings.ks()) + ComponentStrings.kr() + strTemp;
+        strData = DateTime.Now.ToString(ComponentStrings.Get27()) + ComponentStrings.Get26() + strTemp;
     }
 
     /// <summary> Translation of unix seconds into readable local time </summary>
@@ -268,7 +268,7 @@ public class SharedHelpers
             // Attributes must exist before Bounds and Pivot are read below.
             toggle.CreateAttributes();
             toggle.Value = false;
-            toggle.NickName = ComponentStrings.kt();
+            toggle.NickName = ComponentStrings.Get28();
             // Puts the toggle's right edge on the input grip and centres it vertically on the
             // grip, in canvas coordinates offset from the component pivot.
             toggle.Attributes.Pivot = new PointF(
@@ -303,7 +303,7 @@ public class SharedHelpers
             slider.Slider.Minimum = minimum;
             slider.Slider.DecimalPlaces = decimals;
             slider.SetSliderValue(value);
-            slider.NickName = ComponentStrings.kt();
+            slider.NickName = ComponentStrings.Get28();
             // Placed 20 canvas units further left than the toggle, leaving a gap before the grip.
             slider.Attributes.Pivot = new PointF(
                 attributes.DocObject.Attributes.Pivot.X + parameters.Input[index].Attributes.InputGrip.X - slider.Attributes.Bounds.Width - 20f,
