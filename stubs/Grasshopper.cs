@@ -117,10 +117,7 @@ namespace Grasshopper.Kernel
     {
         public static GH_AssemblyInfo LoadGHA(string path, out List<Type> components)
         {
-            Assembly library = Assembly.LoadFrom(path);
-            // A .gha has no .dll name to probe for, so later references by name get the loaded one.
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => e.Name == library.FullName ? library : null;
-            Type[] types = library.GetExportedTypes();
+            Type[] types = Assembly.LoadFrom(path).GetExportedTypes();
             components = types.Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(GH_Component))).ToList();
             return (GH_AssemblyInfo)Activator.CreateInstance(types.First(t => t.IsSubclassOf(typeof(GH_AssemblyInfo))));
         }
@@ -258,13 +255,20 @@ namespace Grasshopper.Kernel
             }
         }
 
-        /// <summary> Solves this component once, unless it is disabled. </summary>
+        /// <summary> Solves this component once, unless it is disabled; what the solve throws becomes an error message. </summary>
         public void ComputeData()
         {
             Expired = false;
-            if (!Locked)
+            try
             {
-                SolveInstance(new GH_DataAccess(this));
+                if (!Locked)
+                {
+                    SolveInstance(new GH_DataAccess(this));
+                }
+            }
+            catch (Exception e)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message);
             }
         }
 
@@ -452,10 +456,10 @@ namespace Grasshopper.Kernel
                 {
                     return false;
                 }
-                TimeSpan wait = _scheduledTime.Value - DateTime.Now;
-                if (wait > TimeSpan.Zero)
+                double wait = (_scheduledTime.Value - DateTime.Now).TotalMilliseconds;
+                if (wait > 0)
                 {
-                    System.Threading.Thread.Sleep(wait);
+                    System.Threading.Thread.Sleep((int)Math.Ceiling(wait));
                 }
                 callbacks = _scheduled.ToArray();
                 _scheduled.Clear();

@@ -85,7 +85,11 @@ namespace Rhino.Display
 
         public bool SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation) => _camera.SetCameraLocation(cameraLocation);
 
-        public void SetCameraDirection(Vector3d cameraDirection, bool updateTargetLocation) => _camera.SetCameraDirection(cameraDirection);
+        /// <summary> Turns the camera about its location to look along the direction; its up turns with it. </summary>
+        public void SetCameraDirection(Vector3d cameraDirection, bool updateTargetLocation)
+        {
+            _camera.TransformCamera(Transform.Rotation(CameraDirection, cameraDirection, CameraLocation));
+        }
 
         public bool Rotate(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter)
         {

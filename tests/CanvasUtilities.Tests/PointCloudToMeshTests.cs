@@ -60,8 +60,8 @@ namespace CanvasUtilities.Tests
 
             Mesh mesh = Solve(cloud);
 
-            Assert.Equal(0, mesh.Vertices.Count);
-            Assert.Equal(0, mesh.Faces.Count);
+            Assert.Empty(mesh.Vertices);
+            Assert.Empty(mesh.Faces);
         }
 
         [Fact]
