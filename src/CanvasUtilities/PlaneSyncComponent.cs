@@ -133,17 +133,17 @@ namespace CanvasUtilities
 
 		private void ProcessLatestPacket()
 		{
-			if (udpClient != null && lastPacket != null)
+			if (udpClient != null)
 			{
 				try
 				{
 					if (lastPacket != null)
 					{
 						ParsePacket(lastPacket);
-						if (autoRefresh)
-						{
-							ScheduleRefresh();
-						}
+					}
+					if (autoRefresh)
+					{
+						ScheduleRefresh();
 					}
 				}
 				catch (Exception)
