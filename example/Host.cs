@@ -200,7 +200,8 @@ namespace Example
                     return m.ToString();
                 case PointCloud cloud:
                     BoundingBox box = cloud.GetBoundingBox(true);
-                    var c = new StringBuilder($"point cloud of {cloud.Count} points, bounding box {Format(box.Min)} to {Format(box.Max)}");
+                    var c = new StringBuilder($"point cloud of {cloud.Count} points");
+                    c.Append(cloud.Count == 0 ? string.Empty : $", bounding box {Format(box.Min)} to {Format(box.Max)}");
                     for (int i = 0; i < Math.Min(5, cloud.Count); i++)
                     {
                         c.Append($"\n  point {i}: {Format(cloud[i].Location)}{(cloud.ContainsColors ? " colour " + Format(cloud[i].Color) : string.Empty)}");

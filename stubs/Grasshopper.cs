@@ -4,11 +4,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Grasshopper.GUI;
 using Grasshopper.Kernel.Attributes;
@@ -579,28 +577,15 @@ namespace Grasshopper.Kernel.Special
 
 namespace Grasshopper.Kernel.Types
 {
-    /// <summary> Reads the pixels of a bitmap, locked until released. </summary>
+    /// <summary> Reads the pixels of a bitmap until released. </summary>
     public class GH_MemoryBitmap
     {
-        private readonly Bitmap _bitmap;
+        private Bitmap _bitmap;
 
-        private BitmapData _data;
+        public GH_MemoryBitmap(Bitmap bitmap) => _bitmap = bitmap;
 
-        public GH_MemoryBitmap(Bitmap bitmap)
-        {
-            _bitmap = bitmap;
-            _data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-        }
+        public Color Colour(int x, int y) => _bitmap.GetPixel(x, y);
 
-        public Color Colour(int x, int y) => Color.FromArgb(Marshal.ReadInt32(_data.Scan0, y * _data.Stride + x * 4));
-
-        public void Release(bool apply)
-        {
-            if (_data != null)
-            {
-                _bitmap.UnlockBits(_data);
-                _data = null;
-            }
-        }
+        public void Release(bool apply) => _bitmap = null;
     }
 }

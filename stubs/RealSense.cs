@@ -5,7 +5,8 @@
 // flat wall faces the camera at 1.5 m, and a box 0.4 m wide and 0.3 m tall stands in the middle with
 // its front face at 0.8 m. The leftmost sixteenth of the depth image is a strip with no depth (0).
 // The colour image is a gradient: blue grows from left to right, green from top to bottom, red
-// stays at 128. Both cameras sit at the same point; the colour camera sees 69° x 42° and the depth
+// stays at 128. Mono's GDI+ (libgdiplus) reads a 24-bit bitmap made over a frame's memory at four
+// bytes a pixel, so each Bgr8 pixel here is blue, green, red and one unused byte, as Stride says. Both cameras sit at the same point; the colour camera sees 69° x 42° and the depth
 // camera 87° x 58°, so points near the edges of the depth image have no texture.
 //
 // The environment variable REALSENSE_STUB_CAMERAS sets how many cameras are connected (default 1).
@@ -202,12 +203,12 @@ namespace Intel.RealSense
             {
                 if (!Gradients.TryGetValue(width * 100000 + height, out IntPtr data))
                 {
-                    var pixels = new byte[width * height * 3];
+                    var pixels = new byte[width * height * 4];
                     for (int i = 0; i < width * height; i++)
                     {
-                        pixels[i * 3] = (byte)(255 * (i % width) / width);
-                        pixels[i * 3 + 1] = (byte)(255 * (i / width) / height);
-                        pixels[i * 3 + 2] = 128;
+                        pixels[i * 4] = (byte)(255 * (i % width) / width);
+                        pixels[i * 4 + 1] = (byte)(255 * (i / width) / height);
+                        pixels[i * 4 + 2] = 128;
                     }
                     data = Marshal.AllocHGlobal(pixels.Length);
                     Marshal.Copy(pixels, 0, data, pixels.Length);
@@ -277,8 +278,8 @@ namespace Intel.RealSense
 
         public int Height { get; }
 
-        /// <summary> Bytes per row of a Bgr8 image. </summary>
-        public int Stride => Width * 3;
+        /// <summary> Bytes per row; see the top of this file. </summary>
+        public int Stride => Width * 4;
 
         public IntPtr Data { get; }
 
@@ -431,7 +432,7 @@ namespace Intel.RealSense
 
     public class TemporalFilter : ProcessingBlock
     {
-        public TemporalFilter() : base(new Dictionary<Option, float> { [Option.FilterSmoothAlpha] = 0.4f, [Option.FilterSmoothDelta] = 20 }) { }
+        public TemporalFilter() : base(new Dictionary<Option, float> { [Option.FilterSmoothAlpha] = 0.4f, [Option.FilterSmoothDelta] = 20, [Option.HolesFill] = 3 }) { }
     }
 
     public class HoleFillingFilter : ProcessingBlock
