@@ -622,6 +622,7 @@ namespace CanvasUtilities
             _spatialFilter.Options[Option.FilterSmoothDelta].Value = (float)_filterThresholdSpatialEdgeThresholdValue;
             _temporalFilter.Options[Option.FilterSmoothAlpha].Value = (float)_filterTemporalSmoothingAlphaValue;
             _temporalFilter.Options[Option.FilterSmoothDelta].Value = (float)_filterTemporalSmoothingDeltaValue;
+            _temporalFilter.Options[Option.HolesFill].Value = _temporalWeightingIndex;
             _holeFillingFilter.Options[Option.HolesFill].Value = _holeFillingIndex;
 
             // Decimation runs first so every later filter works on the smaller frame, and
