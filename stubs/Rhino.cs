@@ -70,10 +70,12 @@ namespace Rhino.Display
         public RhinoViewport ActiveViewport { get; } = new RhinoViewport();
     }
 
-    /// <summary> A perspective viewport whose camera is kept by Rhino3dm's ViewportInfo. </summary>
+    /// <summary> A perspective viewport with a 50 mm lens whose camera is kept by Rhino3dm's ViewportInfo. </summary>
     public class RhinoViewport
     {
         private readonly ViewportInfo _camera = new ViewportInfo();
+
+        public RhinoViewport() => _camera.ChangeToPerspectiveProjection(100, true, 50);
 
         public Point3d CameraLocation => _camera.CameraLocation;
 
