@@ -339,8 +339,8 @@ public class SharedHelpers
             int index = value.LastIndexOf(separator, StringComparison.Ordinal);
             if (index > 0)
             {
-                // Skips one character past the match. For example, "a/b/c" with "/" gives "c".
-                return value.Substring(index + 1);
+                // Skips the whole separator. For example, "a/b/c" with "/" gives "c".
+                return value.Substring(index + separator.Length);
             }
         }
         return value;
