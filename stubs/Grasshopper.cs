@@ -505,13 +505,10 @@ namespace Grasshopper.Kernel.Parameters
             : base(name, nickname, description, string.Empty, string.Empty)
         {
             Type = type;
-            Access = access;
         }
 
         /// <summary> The type of data it holds; object for a generic parameter. </summary>
         public Type Type { get; }
-
-        public GH_ParamAccess Access { get; }
 
         public bool Optional { get; set; }
 

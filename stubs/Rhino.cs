@@ -10,17 +10,9 @@ using Rhino.Geometry;
 
 namespace Rhino
 {
-    public class DocumentEventArgs : EventArgs
-    {
-        public DocumentEventArgs(RhinoDoc document) => Document = document;
+    public class DocumentEventArgs : EventArgs { }
 
-        public RhinoDoc Document { get; }
-    }
-
-    public class DocumentOpenEventArgs : DocumentEventArgs
-    {
-        public DocumentOpenEventArgs(RhinoDoc document) : base(document) { }
-    }
+    public class DocumentOpenEventArgs : DocumentEventArgs { }
 
     public class RhinoDoc
     {
@@ -37,7 +29,7 @@ namespace Rhino
         public static RhinoDoc Open(UnitSystem units)
         {
             ActiveDoc = new RhinoDoc { _modelUnitSystem = units };
-            EndOpenDocument?.Invoke(null, new DocumentOpenEventArgs(ActiveDoc));
+            EndOpenDocument?.Invoke(null, new DocumentOpenEventArgs());
             return ActiveDoc;
         }
 
@@ -49,7 +41,7 @@ namespace Rhino
                 if (_modelUnitSystem != value)
                 {
                     _modelUnitSystem = value;
-                    DocumentPropertiesChanged?.Invoke(this, new DocumentEventArgs(this));
+                    DocumentPropertiesChanged?.Invoke(this, new DocumentEventArgs());
                 }
             }
         }
