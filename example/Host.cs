@@ -113,7 +113,7 @@ namespace Example
         }
 
         /// <summary> Opens the component's context menu afresh and hands it to the action. </summary>
-        private static string WithMenu(GH_Component component, Func<ToolStripDropDown, string> action)
+        public static T WithMenu<T>(GH_Component component, Func<ToolStripDropDown, T> action)
         {
             using var menu = new ContextMenuStrip();
             component.AppendMenuItems(menu);

@@ -29,10 +29,8 @@ namespace CanvasUtilities.Tests
         }
 
         /// <summary> The texts of the menu items at the positions (separators and text boxes not counted), joined by '/'. </summary>
-        private static string MenuPath(GH_Component component, params int[] positions)
+        private static string MenuPath(GH_Component component, params int[] positions) => Host.WithMenu(component, menu =>
         {
-            using var menu = new ContextMenuStrip();
-            component.AppendMenuItems(menu);
             ToolStripItemCollection items = menu.Items;
             string path = null;
             foreach (int position in positions)
@@ -42,7 +40,7 @@ namespace CanvasUtilities.Tests
                 items = item.DropDownItems;
             }
             return path;
-        }
+        });
 
         // Top-level menu items with a camera and no runtime messages.
         private const int DepthProfiles = 3, Decimation = 5, ColourPoints = 12, CropToColoured = 13;
@@ -120,9 +118,7 @@ namespace CanvasUtilities.Tests
                 GH_Component component = Place();
 
                 Assert.Single(component.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
-                using var menu = new ContextMenuStrip();
-                component.AppendMenuItems(menu);
-                Assert.Single(menu.Items);
+                Assert.Equal(1, Host.WithMenu(component, menu => menu.Items.Count));
             }
             finally
             {
