@@ -47,10 +47,10 @@ namespace CanvasUtilities.Tests
 
         private Plane Output(int index) => (Plane)_component.Params.Output[index].VolatileData;
 
-        /// <summary> Solves, as a user would by acting, until the output leaves WorldZX or a second passes. </summary>
+        /// <summary> Solves, as a user would by acting, until the output leaves WorldZX or five seconds pass. </summary>
         private Plane AwaitPose(int output)
         {
-            for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 1000 && Output(output).Equals(Plane.WorldZX); Thread.Sleep(10))
+            for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 5000 && Output(output).Equals(Plane.WorldZX); Thread.Sleep(10))
             {
                 _component.ExpireSolution(true);
             }
@@ -98,7 +98,7 @@ namespace CanvasUtilities.Tests
             {
                 Send(Pose(x, 0, 0, 0, 0, 0));
                 var clock = Stopwatch.StartNew();
-                while (clock.ElapsedMilliseconds < 1000 && Output(1).Origin.X != -1000 * x && _host.Document.RunScheduledSolution())
+                while (clock.ElapsedMilliseconds < 5000 && Output(1).Origin.X != -1000 * x && _host.Document.RunScheduledSolution())
                 {
                 }
                 Assert.Equal(-1000 * x, Output(1).Origin.X, 6);

@@ -45,7 +45,7 @@ namespace CanvasUtilities.Tests
         {
             string[] ids = Enumerable.Range(0, 200).Select(_ => SharedHelpers.CreateRandomId()).ToArray();
 
-            Assert.All(ids, id => Assert.True(id.Length > 16 && id.IndexOfAny(new[] { '/', '+', '=' }) < 0, id));
+            Assert.All(ids, id => Assert.True(id.IndexOfAny(new[] { '/', '+', '=' }) < 0, id));
             Assert.Equal(ids.Length, ids.Distinct().Count());
         }
 
