@@ -56,8 +56,7 @@ namespace Example
         public GH_Component Place(GH_Component component)
         {
             component.Attributes.Pivot = new PointF(400, 200);
-            Document.AddObject(component, false);
-            Document.NewSolution(false);
+            Document.AddObject(component, true);
             return component;
         }
 
