@@ -450,7 +450,14 @@ namespace CanvasUtilities
                             UpdateWithDelay();
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception e)
+                    {
+                        // A pipeline that failed to start is dropped, so the next active solve
+                        // starts again.
+                        _realSensePipeline?.Dispose();
+                        _realSensePipeline = null;
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message);
+                    }
                 }
                 else
                 {

@@ -127,6 +127,25 @@ namespace CanvasUtilities.Tests
         }
 
         [Fact]
+        public void AStartWithTheCameraGoneIsReportedAndTriedAgainOnTheNextSolve()
+        {
+            GH_Component component = Place();
+            Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", "0");
+            try
+            {
+                _host.SetInput(component, Capture, true);
+
+                Assert.Single(component.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", null);
+            }
+
+            Assert.NotEqual(0, CaptureFrame(component).Count);
+        }
+
+        [Fact]
         public void CaptureOffStopsThePipelineSoTheNextStartTakesTheNewProfile()
         {
             GH_Component component = Place();
