@@ -584,7 +584,10 @@ namespace CanvasUtilities
                 // preview.
                 UpdateWithDelay();
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message);
+            }
         }
 
         /// <summary>
