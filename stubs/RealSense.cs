@@ -133,9 +133,11 @@ namespace Intel.RealSense
         }
     }
 
-    public class PipelineProfile
+    public class PipelineProfile : IDisposable
     {
         internal PipelineProfile() { }
+
+        public void Dispose() { }
     }
 
     /// <summary> Streams from the first connected camera. </summary>

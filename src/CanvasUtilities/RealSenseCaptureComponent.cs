@@ -600,10 +600,13 @@ namespace CanvasUtilities
                 try
                 {
                     // The pipeline is stopped before it is disposed, and the field is cleared so
-                    // the next active solve starts again.
+                    // the next active solve starts again; the processing block and profile it was
+                    // started with are released too.
                     _realSensePipeline.Stop();
                     _realSensePipeline.Dispose();
                     _realSensePipeline = null;
+                    _realSenseProcessingBlock.Dispose();
+                    _realSenseActiveProfile.Dispose();
                 }
                 catch (Exception) { }
             }
@@ -686,7 +689,9 @@ namespace CanvasUtilities
                 {
                     _videoFrame = frames.ColorFrame.DisposeWith(frames);
                     // The bitmap wraps the frame's pixel buffer without copying it; GDI 24-bit
-                    // pixels are stored in BGR order, which matches the Bgr8 stream.
+                    // pixels are stored in BGR order, which matches the Bgr8 stream. The previous
+                    // frame's bitmap is released first.
+                    _bitmap?.Dispose();
                     _bitmap = new Bitmap(_videoFrame.Width, _videoFrame.Height, _videoFrame.Stride, PixelFormat.Format24bppRgb, _videoFrame.Data);
                     _memoryBitmap = new GH_MemoryBitmap(_bitmap);
                     pointCloud.MapTexture(_videoFrame);
@@ -734,10 +739,11 @@ namespace CanvasUtilities
                                 if ((_clipActive && _modelClipBox.Contains(point) || !_clipActive) && point.Z != 0f)
                                 {
                                     // Normalized coordinates become pixel indices; for example, u
-                                    // = 0.5 on a 640-wide image reads column 320.
+                                    // = 0.5 on a 640-wide image reads column 320, and u = 1 the
+                                    // last column.
                                     Color color = outsideTexture
                                         ? _noColor
-                                        : _memoryBitmap.Colour((int)(_vectors[i].X * _videoFrame.Width), (int)(_vectors[i].Y * _videoFrame.Height));
+                                        : _memoryBitmap.Colour(Math.Min((int)(_vectors[i].X * _videoFrame.Width), _videoFrame.Width - 1), Math.Min((int)(_vectors[i].Y * _videoFrame.Height), _videoFrame.Height - 1));
                                     _cloud.Add(point, color);
                                 }
                             }
