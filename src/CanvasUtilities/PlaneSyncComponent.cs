@@ -84,7 +84,17 @@ namespace CanvasUtilities
 				udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				udpClient.ExclusiveAddressUse = false;
 				udpClient.EnableBroadcast = true;
-				udpClient.Client.Bind(endPoint);
+				try
+				{
+					udpClient.Client.Bind(endPoint);
+				}
+				catch (Exception)
+				{
+					// Without a bound socket no client is kept, so the next solve tries again.
+					udpClient.Close();
+					udpClient = null;
+					throw;
+				}
 				udpClient.DontFragment = true;
 				receiveCallback = new AsyncCallback(OnReceive);
 				// A single receive is armed here. OnReceive re-arms it after each datagram.
@@ -291,11 +301,13 @@ namespace CanvasUtilities
 		{
 			RhinoDoc.DocumentPropertiesChanged -= OnDocumentPropertiesChanged;
 			RhinoDoc.EndOpenDocument -= OnEndOpenDocument;
-			// The socket is closed so the port is freed when the component is deleted.
+			// The socket is closed so the port is freed when the component is deleted, and the
+			// field is cleared so a restored component listens again.
 			if (udpClient != null)
 			{
 				udpClient.Close();
 				udpClient.Dispose();
+				udpClient = null;
 			}
 		}
 
