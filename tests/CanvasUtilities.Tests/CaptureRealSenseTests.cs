@@ -28,6 +28,20 @@ namespace CanvasUtilities.Tests
             return Cloud(component);
         }
 
+        /// <summary> Runs the action with no stand-in camera connected. </summary>
+        private static void WithoutCamera(Action action)
+        {
+            Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", "0");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", null);
+            }
+        }
+
         /// <summary> The texts of the menu items at the positions (separators and text boxes not counted), joined by '/'. </summary>
         private static string MenuPath(GH_Component component, params int[] positions) => Host.WithMenu(component, menu =>
         {
@@ -110,37 +124,24 @@ namespace CanvasUtilities.Tests
         }
 
         [Fact]
-        public void WithoutACameraItWarnsAndItsMenuOnlyDetectsAgain()
+        public void WithoutACameraItWarnsAndItsMenuOnlyDetectsAgain() => WithoutCamera(() =>
         {
-            Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", "0");
-            try
-            {
-                GH_Component component = Place();
+            GH_Component component = Place();
 
-                Assert.Single(component.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
-                Assert.Equal(1, Host.WithMenu(component, menu => menu.Items.Count));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", null);
-            }
-        }
+            Assert.Single(component.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
+            Assert.Equal(1, Host.WithMenu(component, menu => menu.Items.Count));
+        });
 
         [Fact]
         public void AStartWithTheCameraGoneIsReportedAndTriedAgainOnTheNextSolve()
         {
             GH_Component component = Place();
-            Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", "0");
-            try
+            WithoutCamera(() =>
             {
                 _host.SetInput(component, Capture, true);
 
                 Assert.Single(component.RuntimeMessages(GH_RuntimeMessageLevel.Error));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("REALSENSE_STUB_CAMERAS", null);
-            }
+            });
 
             Assert.NotEqual(0, CaptureFrame(component).Count);
         }
