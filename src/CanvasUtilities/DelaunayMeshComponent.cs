@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 
-using a;
 using F = Grasshopper.Kernel;
 using F2 = Rhino;
 using F3 = Grasshopper.Kernel.Geometry;
@@ -92,7 +91,7 @@ namespace CanvasUtilities {
 
         protected override Bitmap Icon {
             get {
-                return ComponentIcons.au();
+                return ComponentIcons.DelaunayMeshIcon();
             }
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
-using a;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
@@ -367,7 +366,7 @@ namespace CanvasUtilities
 		{
 			get
 			{
-				return ComponentIcons.aw();
+				return ComponentIcons.PlaneSyncIcon();
 			}
 		}
 

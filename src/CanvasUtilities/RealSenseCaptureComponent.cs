@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Intel.RealSense;
-using a;
 using Rhino;
 using Rhino.Geometry;
 using System;

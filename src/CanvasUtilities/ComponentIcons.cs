@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace a
+namespace CanvasUtilities
 {
 	/// <summary>
 	/// The plugin's icons. Each is a blank 24 x 24 placeholder bitmap.
@@ -12,9 +12,9 @@ namespace a
 			return new Bitmap(24, 24);
 		}
 
-		public static Bitmap au() => Blank();
+		public static Bitmap DelaunayMeshIcon() => Blank();
 
-		public static Bitmap aw() => Blank();
+		public static Bitmap PlaneSyncIcon() => Blank();
 
 		public static Bitmap ComponentIcon() => Blank();
 
