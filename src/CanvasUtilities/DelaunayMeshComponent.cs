@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 
-using F = Grasshopper.Kernel;
-using F2 = Rhino;
-using F3 = Grasshopper.Kernel.Geometry;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Geometry;
+using Rhino.Geometry;
+using Delaunay = Grasshopper.Kernel.Geometry.Delaunay;
 
 namespace CanvasUtilities {
-    public class DelaunayMeshComponent : F.GH_Component {
-        private F2.Geometry.Plane plane = F2.Geometry.Plane.WorldZX;
-        private List<F3.Delaunay.Face> faces = new List<F3.Delaunay.Face>();
+    public class DelaunayMeshComponent : GH_Component {
+        private Plane plane = Plane.WorldZX;
+        private List<Delaunay.Face> faces = new List<Delaunay.Face>();
 
         public DelaunayMeshComponent()
           : base(ComponentStrings.Get30(),
@@ -19,25 +20,25 @@ namespace CanvasUtilities {
                  ComponentStrings.Get32(),
                  ComponentStrings.Get33()) { }
 
-        protected override void RegisterInputParams(F.GH_Component.GH_InputParamManager pManager) {
-            pManager.AddGenericParameter(ComponentStrings.Get34(), ComponentStrings.Get35(), ComponentStrings.Get36(), F.GH_ParamAccess.item);
-            pManager.AddColourParameter(ComponentStrings.Get37(), ComponentStrings.Get38(), ComponentStrings.Get37(), F.GH_ParamAccess.item);
-            pManager.AddPlaneParameter(ComponentStrings.Get39(), ComponentStrings.Get40(), ComponentStrings.Get39(), F.GH_ParamAccess.item, plane);
+        protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
+            pManager.AddGenericParameter(ComponentStrings.Get34(), ComponentStrings.Get35(), ComponentStrings.Get36(), GH_ParamAccess.item);
+            pManager.AddColourParameter(ComponentStrings.Get37(), ComponentStrings.Get38(), ComponentStrings.Get37(), GH_ParamAccess.item);
+            pManager.AddPlaneParameter(ComponentStrings.Get39(), ComponentStrings.Get40(), ComponentStrings.Get39(), GH_ParamAccess.item, plane);
             pManager[1].Optional = true;
         }
 
-        protected override void RegisterOutputParams(F.GH_Component.GH_OutputParamManager pManager) {
-            pManager.AddMeshParameter(ComponentStrings.Get41(), ComponentStrings.Get42(), ComponentStrings.Get41(), F.GH_ParamAccess.item);
+        protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager) {
+            pManager.AddMeshParameter(ComponentStrings.Get41(), ComponentStrings.Get42(), ComponentStrings.Get41(), GH_ParamAccess.item);
         }
 
-        protected override void SolveInstance(F.IGH_DataAccess DA) {
+        protected override void SolveInstance(IGH_DataAccess DA) {
             var color = Color.OrangeRed;
-            var cloud = new F2.Geometry.PointCloud();
-            var mesh = new F2.Geometry.Mesh();
+            var cloud = new PointCloud();
+            var mesh = new Mesh();
 
             // The plane is reset on every solve so a plane read on an earlier run does not carry
             // over.
-            plane = F2.Geometry.Plane.WorldZX;
+            plane = Plane.WorldZX;
 
             if (!DA.GetData(0, ref cloud)) {
                 return;
@@ -50,15 +51,15 @@ namespace CanvasUtilities {
                 // Works on a shallow copy so the input cloud is left where it is. The plane is
                 // mapped onto world XY so the 2D solver, which reads only X and Y, triangulates in
                 // the chosen plane.
-                var localCloud = (F2.Geometry.PointCloud)cloud.DuplicateShallow();
-                var toWorld = F2.Geometry.Transform.PlaneToPlane(plane, F2.Geometry.Plane.WorldXY);
+                var localCloud = (PointCloud)cloud.DuplicateShallow();
+                var toWorld = Transform.PlaneToPlane(plane, Plane.WorldXY);
                 localCloud.Transform(toWorld);
 
-                var nodes = new F3.Node2List(localCloud.GetPoints());
+                var nodes = new Node2List(localCloud.GetPoints());
                 // A triangulation needs at least three points; with fewer the output is an empty
                 // mesh.
                 if (nodes.Count >= 3) {
-                    mesh = F3.Delaunay.Solver.Solve_Mesh(nodes, 0, ref faces);
+                    mesh = Delaunay.Solver.Solve_Mesh(nodes, 0, ref faces);
                     // The cloud's own colours are used only when no colour input was given.
                     if (localCloud.ContainsColors && !hasColor) {
                         mesh.VertexColors.SetColors(
