@@ -19,39 +19,39 @@ namespace CanvasUtilities
 		{
 		}
 
-		protected override void RegisterInputParams(GH_InputParamManager o)
+		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
-			o.AddPlaneParameter(ComponentStrings.Get48(), ComponentStrings.Get49(), ComponentStrings.Get131(), GH_ParamAccess.item, Plane.WorldZX);
-			o.AddBooleanParameter(ComponentStrings.Get132(), ComponentStrings.Get133(), ComponentStrings.Get134(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.Get135(), ComponentStrings.Get136(), ComponentStrings.Get137(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.Get47(), ComponentStrings.Get138(), ComponentStrings.Get139(), GH_ParamAccess.item, false);
-			o.AddBooleanParameter(ComponentStrings.Get140(), ComponentStrings.Get141(), ComponentStrings.Get142(), GH_ParamAccess.item, false);
+			pManager.AddPlaneParameter(ComponentStrings.Get48(), ComponentStrings.Get49(), ComponentStrings.Get131(), GH_ParamAccess.item, Plane.WorldZX);
+			pManager.AddBooleanParameter(ComponentStrings.Get132(), ComponentStrings.Get133(), ComponentStrings.Get134(), GH_ParamAccess.item, false);
+			pManager.AddBooleanParameter(ComponentStrings.Get135(), ComponentStrings.Get136(), ComponentStrings.Get137(), GH_ParamAccess.item, false);
+			pManager.AddBooleanParameter(ComponentStrings.Get47(), ComponentStrings.Get138(), ComponentStrings.Get139(), GH_ParamAccess.item, false);
+			pManager.AddBooleanParameter(ComponentStrings.Get140(), ComponentStrings.Get141(), ComponentStrings.Get142(), GH_ParamAccess.item, false);
 		}
 
-		protected override void RegisterOutputParams(GH_OutputParamManager o)
+		protected override void RegisterOutputParams(GH_OutputParamManager pManager)
 		{
-			o.AddPlaneParameter(ComponentStrings.Get143(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
-			o.AddPlaneParameter(ComponentStrings.Get146(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
+			pManager.AddPlaneParameter(ComponentStrings.Get143(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
+			pManager.AddPlaneParameter(ComponentStrings.Get146(), ComponentStrings.Get144(), ComponentStrings.Get145(), GH_ParamAccess.item);
 		}
 
 		/// <summary>
 		/// Input 0 goes into whichever plane is currently the reference. The toggle is read after
 		/// it, so a change to input 1 only takes effect on the following solve.
 		/// </summary>
-		protected override void SolveInstance(IGH_DataAccess o)
+		protected override void SolveInstance(IGH_DataAccess DA)
 		{
 			if (swapPlanes)
 			{
-				o.GetData(0, ref secondPlane);
+				DA.GetData(0, ref secondPlane);
 			}
 			else
 			{
-				o.GetData(0, ref firstPlane);
+				DA.GetData(0, ref firstPlane);
 			}
-			o.GetData(1, ref swapPlanes);
-			o.GetData(2, ref moveCamera);
-			o.GetData(3, ref autoRefresh);
-			o.GetData(4, ref listen);
+			DA.GetData(1, ref swapPlanes);
+			DA.GetData(2, ref moveCamera);
+			DA.GetData(3, ref autoRefresh);
+			DA.GetData(4, ref listen);
 			// The socket is opened or closed only when the toggle and the socket state disagree,
 			// so repeated solves with the same value leave it alone.
 			if (listen && null == udpClient)
@@ -65,8 +65,8 @@ namespace CanvasUtilities
 			// This runs on every solve. With auto refresh on, it keeps rescheduling itself and
 			// acts as a polling loop.
 			ProcessLatestPacket();
-			o.SetData(0, firstPlane);
-			o.SetData(1, secondPlane);
+			DA.SetData(0, firstPlane);
+			DA.SetData(1, secondPlane);
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace CanvasUtilities
 		/// overwritten unread. Exceptions are swallowed, including those raised when the socket is
 		/// closed while a receive is pending. In that case no new receive is armed.
 		/// </summary>
-		private void OnReceive(IAsyncResult o)
+		private void OnReceive(IAsyncResult result)
 		{
 			if (udpClient != null)
 			{
@@ -130,7 +130,7 @@ namespace CanvasUtilities
 					lock (syncRoot)
 					{
 						// The lock guards the swap of lastPacket against the solve thread.
-						lastPacket = udpClient.EndReceive(o, ref endPoint);
+						lastPacket = udpClient.EndReceive(result, ref endPoint);
 					}
 					udpClient.BeginReceive(receiveCallback, receiveState);
 				}
@@ -161,27 +161,27 @@ namespace CanvasUtilities
 			}
 		}
 
-		private void ParsePacket(byte[] o)
+		private void ParsePacket(byte[] packet)
 		{
 			// Only 48-byte packets are used, which is six 8-byte doubles. Bytes 0, 8 and 16 hold
 			// the position, and bytes 24, 32 and 40 hold the angles in degrees. Any other length
 			// is ignored.
-			if (o != null && o.Length != 48)
+			if (packet != null && packet.Length != 48)
 			{
 				return;
 			}
 			if (BitConverter.IsLittleEndian)
 			{
-				o.Reverse<byte>();
+				packet.Reverse();
 			}
 			// The reference plane is always passed first, and the plane it writes is passed
 			// second.
 			if (swapPlanes)
 			{
-				ApplyPose(ref secondPlane, ref firstPlane, o, swapPlanes, moveCamera);
+				ApplyPose(ref secondPlane, ref firstPlane, packet, swapPlanes, moveCamera);
 				return;
 			}
-			ApplyPose(ref firstPlane, ref secondPlane, o, swapPlanes, moveCamera);
+			ApplyPose(ref firstPlane, ref secondPlane, packet, swapPlanes, moveCamera);
 		}
 
 		/// <summary>
@@ -189,30 +189,30 @@ namespace CanvasUtilities
 		/// accumulates. referenceTransform maps WorldZX onto the reference, which makes the pose
 		/// relative to it.
 		/// </summary>
-		private void ApplyPose(ref Plane reference, ref Plane plane, byte[] array, bool flag, bool flag2)
+		private void ApplyPose(ref Plane reference, ref Plane plane, byte[] packet, bool swapped, bool updateCamera)
 		{
 			plane = Plane.WorldZX;
 			referenceTransform = Transform.PlaneToPlane(plane, reference);
-			if (flag)
+			if (swapped)
 			{
 				// The signs differ between the two branches. The angle at 24 and the X position
-				// are negated only when flag is false. Roll at 40 is used only when useRoll is
+				// are negated only when swapped is false. Roll at 40 is used only when useRoll is
 				// set, and its sign is the opposite of yaw's sign.
-				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(array, 24) * degreesToRadians, useRoll ? (BitConverter.ToDouble(array, 40) * -degreesToRadians) : 0.0, BitConverter.ToDouble(array, 32) * degreesToRadians));
+				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(packet, 24) * degreesToRadians, useRoll ? (BitConverter.ToDouble(packet, 40) * -degreesToRadians) : 0.0, BitConverter.ToDouble(packet, 32) * degreesToRadians));
 				// Packet offset 8 becomes Z and offset 16 becomes negated Y. Each value is scaled
 				// to document units.
-				plane.Origin = new Point3d(BitConverter.ToDouble(array, 0) * SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 8) * SharedHelpers.GetUnitScale());
+				plane.Origin = new Point3d(BitConverter.ToDouble(packet, 0) * SharedHelpers.GetUnitScale(), BitConverter.ToDouble(packet, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(packet, 8) * SharedHelpers.GetUnitScale());
 			}
 			else
 			{
-				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(array, 24) * -degreesToRadians, useRoll ? (BitConverter.ToDouble(array, 40) * degreesToRadians) : 0.0, BitConverter.ToDouble(array, 32) * degreesToRadians));
-				plane.Origin = new Point3d(BitConverter.ToDouble(array, 0) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(array, 8) * SharedHelpers.GetUnitScale());
+				plane.Transform(Transform.RotationZYX(BitConverter.ToDouble(packet, 24) * -degreesToRadians, useRoll ? (BitConverter.ToDouble(packet, 40) * degreesToRadians) : 0.0, BitConverter.ToDouble(packet, 32) * degreesToRadians));
+				plane.Origin = new Point3d(BitConverter.ToDouble(packet, 0) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(packet, 16) * -SharedHelpers.GetUnitScale(), BitConverter.ToDouble(packet, 8) * SharedHelpers.GetUnitScale());
 			}
 			plane.Transform(referenceTransform);
 			// Flip swaps X and Y and reverses the normal. The camera code below depends on this
 			// flipped normal.
 			plane.Flip();
-			if (flag2)
+			if (updateCamera)
 			{
 				// The camera is placed at the plane origin and looks along the reversed normal. It
 				// is then rolled about the normal so that its X axis sits at a right angle (pi/2)
@@ -225,8 +225,6 @@ namespace CanvasUtilities
 
 		public override bool AppendMenuItems(ToolStripDropDown toolStripDropDown)
 		{
-			string text = address;
-			int num = port;
 			base.Menu_AppendRuntimeMessages(toolStripDropDown);
 			base.Menu_AppendPreviewItem(toolStripDropDown);
 			// AutoClose is turned off while the pointer is over the menu, so that typing in the
@@ -240,10 +238,9 @@ namespace CanvasUtilities
 				toolStripDropDown.AutoClose = true;
 			};
 			GH_DocumentObject.Menu_AppendCustomItem(toolStripDropDown, SharedHelpers.CreateLabel(ComponentStrings.Get151()));
-			ToolStripTextBox toolStripTextBox = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, text, null, delegate(GH_MenuTextBox t, string s)
+			ToolStripTextBox addressTextBox = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, address, null, delegate(GH_MenuTextBox t, string s)
 			{
-				IPAddress iPAddress;
-				if (IPAddress.TryParse(s, out iPAddress))
+				if (IPAddress.TryParse(s, out _))
 				{
 					t.TextBoxItem.ForeColor = Color.Black;
 					address = t.Text;
@@ -251,34 +248,34 @@ namespace CanvasUtilities
 				}
 				t.TextBoxItem.ForeColor = Color.Orange;
 			}, false);
-			toolStripTextBox.TextBoxTextAlign = HorizontalAlignment.Center;
+			addressTextBox.TextBoxTextAlign = HorizontalAlignment.Center;
 			// Address and port can be edited only while no socket is bound. A change takes effect
 			// the next time listening starts.
-			toolStripTextBox.Enabled = (udpClient == null || !udpClient.Client.IsBound);
-			toolStripTextBox.ToolTipText = ComponentStrings.Get152();
-			toolStripTextBox.KeyDown += delegate(object obj, KeyEventArgs args)
+			addressTextBox.Enabled = (udpClient == null || !udpClient.Client.IsBound);
+			addressTextBox.ToolTipText = ComponentStrings.Get152();
+			addressTextBox.KeyDown += delegate(object obj, KeyEventArgs args)
 			{
 				if (args.KeyCode == Keys.Enter)
 				{
 					toolStripDropDown.Close();
 				}
 			};
-			ToolStripTextBox toolStripTextBox2 = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, num.ToString(), null, delegate(GH_MenuTextBox t, string s)
+			ToolStripTextBox portTextBox = GH_DocumentObject.Menu_AppendTextItem(toolStripDropDown, port.ToString(), null, delegate(GH_MenuTextBox t, string s)
 			{
-				int num2;
+				int newPort;
 				// Any integer is accepted here, and the range is not checked.
-				if (int.TryParse(s, out num2))
+				if (int.TryParse(s, out newPort))
 				{
 					t.TextBoxItem.ForeColor = Color.Black;
-					port = num2;
+					port = newPort;
 					return;
 				}
 				t.TextBoxItem.ForeColor = Color.Orange;
 			}, false);
-			toolStripTextBox2.TextBoxTextAlign = HorizontalAlignment.Center;
-			toolStripTextBox2.Enabled = (udpClient == null || !udpClient.Client.IsBound);
-			toolStripTextBox2.ToolTipText = ComponentStrings.Get153();
-			toolStripTextBox2.KeyDown += delegate(object obj, KeyEventArgs args)
+			portTextBox.TextBoxTextAlign = HorizontalAlignment.Center;
+			portTextBox.Enabled = (udpClient == null || !udpClient.Client.IsBound);
+			portTextBox.ToolTipText = ComponentStrings.Get153();
+			portTextBox.KeyDown += delegate(object obj, KeyEventArgs args)
 			{
 				if (args.KeyCode == Keys.Enter)
 				{
@@ -422,12 +419,12 @@ namespace CanvasUtilities
 		/// </summary>
 		private double degreesToRadians = 0.017453292519943295;
 
-		private double halfPi = 1.5707963267948966;
+		private double halfPi = RhinoMath.HalfPI;
 
 		private Color boxColor = Color.OrangeRed;
 
 		private Color surfaceColor = Color.White;
 
-		private Interval surfaceInterval = new Interval((double)(-1f * SharedHelpers.GetUnitScale()), (double)(1f * SharedHelpers.GetUnitScale()));
+		private Interval surfaceInterval = new Interval(-1f * SharedHelpers.GetUnitScale(), 1f * SharedHelpers.GetUnitScale());
 	}
 }
