@@ -997,18 +997,18 @@ namespace CanvasUtilities
         private void Device_CheckChanged(object? sender, EventArgs e)
         {
             // Each item's Name holds its array index as text.
-            _deviceIndex = int.Parse((((ToolStripMenuItem)sender).Name));
+            _deviceIndex = int.Parse(((ToolStripMenuItem)sender).Name);
             SelectDevice(_deviceIndex);
         }
 
         private void DepthProfile_CheckChanged(object? sender, EventArgs e)
         {
-            _depthProfileIndex = int.Parse((((ToolStripMenuItem)sender).Name));
+            _depthProfileIndex = int.Parse(((ToolStripMenuItem)sender).Name);
         }
 
         private void ColorProfile_CheckChanged(object? sender, EventArgs e)
         {
-            _colorProfileIndex = int.Parse((((ToolStripMenuItem)sender).Name));
+            _colorProfileIndex = int.Parse(((ToolStripMenuItem)sender).Name);
         }
 
         private void DecimationMagnitude_CheckChanged(object? sender, EventArgs e)
