@@ -1,10 +1,7 @@
-using System.Runtime.InteropServices;
-
 /// <summary>
 /// Holds the plugin's fixed texts as one UTF-8 byte block. Each GetN returns text N, decoding it on
 /// first use and returning the cached string afterwards.
 /// </summary>
-[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 internal sealed class ComponentStrings
 {
 	/// <summary>
